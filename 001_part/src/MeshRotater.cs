@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+
+public class MeshRotater : MonoBehaviour
+{
+
+	// Update is called once per frame
+	private void Update()
+	{
+		// One full turn per second around world Z, independent of frame rate.
+		base.transform.Rotate(new Vector3(0f, 0f, 360f * Time.deltaTime), Space.World);
+	}
+}

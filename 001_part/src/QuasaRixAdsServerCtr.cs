@@ -1,0 +1,106 @@
+using System;
+using System.Collections;
+
+using UnityEngine;
+
+
+
+public class QuasaRixAdsServerCtr : MonoBehaviour
+{
+
+	public static string ADMOB_ID = string.Empty;
+
+
+
+	private static float OFFERWALL_TJ_PER = 1f;
+
+
+
+	private static float OFFERWALL_SP_PER;
+
+
+
+	public static string DISCOUNT_STR = string.Empty;
+
+
+
+	private static float AD_ELSANO_PER = 1f;
+
+
+
+	private static float AD_CHARTBOOST_PER;
+
+
+
+	private static float AD_APPLOVIN_PER;
+
+
+
+	private string url = "http://iosads.example:8080/ads-server/felad?pname=com.example.cocos2dzombie";
+
+
+
+	private char[] separator1 = new char[1]
+	{
+		'\n'
+	};
+
+
+
+	private char[] separator2 = new char[1]
+	{
+		';'
+	};
+
+
+
+	private char[] separator3 = new char[1]
+	{
+		':'
+	};
+
+	// Use this for initialization
+	private IEnumerator Start()
+	{
+		WWW www = new WWW(url);
+		yield return www;
+		if (www.error != null)
+		{
+			Debug.Log(www.error);
+			yield break;
+		}
+		// The raw response is shown in the label before any parsing, so it appears even if parsing
+		// later fails.
+		string[] array = (base.GetComponent<UILabel>().text = www.text).Split(separator1, StringSplitOptions.RemoveEmptyEntries);
+		try
+		{
+			// Line 3 of the response must read "key:value"; the id is the part after the first
+			// colon.
+			ADMOB_ID = array[2].Split(separator3, StringSplitOptions.RemoveEmptyEntries)[1];
+			// Line 4 holds two shares separated by ';', the first for TJ and the second for SP.
+			OFFERWALL_TJ_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0]);
+			OFFERWALL_SP_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1]);
+			DISCOUNT_STR = array[4];
+			// Line 6 holds three ';'-separated shares in the order Elsano, Chartboost, AppLovin.
+			AD_ELSANO_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0]);
+			AD_CHARTBOOST_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1]);
+			AD_APPLOVIN_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[2]);
+		}
+		catch (IndexOutOfRangeException err)
+		{
+			Debug.Log(err);
+		}
+	}
+
+
+
+	public static void ShowFullScreenAD()
+	{
+	}
+
+
+
+	public static void ShowOfferWall()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace Lantevan.Base
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class IOUtil
+    {
+
+    }
+}

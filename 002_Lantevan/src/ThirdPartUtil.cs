@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Each call looks up the current activity again and calls a method on it by name.
+/// </summary>
+public class ThirdPartUtil
+{
+    public static void SetDebug(bool debug)
+    {
+        using (AndroidJavaClass sc = new AndroidJavaClass("com.lantevan.felad.FelDebug"))
+        {
+            sc.SetStatic<bool>("DEBUG", debug);
+        }
+    }
+
+    public static void ShowOfferWall()
+    {
+        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        {
+            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                activity.Call("showOfferWall");
+            }
+        }
+    }
+
+    public static void ShowAdMob()
+    {
+        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        {
+            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                activity.Call("showAdmob");
+            }
+        }
+    }
+
+    /// <summary>
+    /// The coordinates are passed unchanged to the native method.
+    /// </summary>
+    public static void SetAdMobPosition(int x, int y)
+    {
+        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        {
+            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                activity.Call("setAdmobPos", x, y);
+            }
+        }
+    }
+
+    public static void HideAdMob()
+    {
+        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        {
+            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                activity.Call("hideAdmob");
+            }
+        }
+    }
+}
