@@ -17,6 +17,7 @@ namespace UnityEngine
         public Rect screen;
         public Texture texture;
         public string text;
+        public GUIStyle style;
 
         public override string ToString()
         {

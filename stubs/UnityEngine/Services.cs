@@ -110,10 +110,10 @@ namespace UnityEngine
         public static Color color = Color.white;
         public static int depth;
 
-        public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, image, null); }
+        public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, image, null, null); }
 
-        public static void Label(Rect position, string text) { Record("Label", position, null, text); }
-        public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, null, text); }
+        public static void Label(Rect position, string text) { Record("Label", position, null, text, null); }
+        public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, null, text, style); }
 
         public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), GUIStyle.none); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
@@ -122,17 +122,17 @@ namespace UnityEngine
         /// <summary>A click is the mouse button released this frame inside the rect, in GUI space.</summary>
         public static bool Button(Rect position, GUIContent content, GUIStyle style)
         {
-            Record("Button", position, content.image, content.text);
+            Record("Button", position, content.image, content.text, style);
             if (!Input.GetMouseButtonUp(0)) return false;
             Vector3 mouse = new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 0);
             return position.Contains(matrix.inverse.MultiplyPoint(mouse));
         }
 
-        static void Record(string kind, Rect r, Texture texture, string text)
+        static void Record(string kind, Rect r, Texture texture, string text, GUIStyle style)
         {
             Vector3 a = matrix.MultiplyPoint(new Vector3(r.x, r.y, 0));
             Vector3 b = matrix.MultiplyPoint(new Vector3(r.xMax, r.yMax, 0));
-            Engine.Drawn.Add(new DrawCall { kind = kind, rect = r, screen = new Rect(a.x, a.y, b.x - a.x, b.y - a.y), texture = texture, text = text });
+            Engine.Drawn.Add(new DrawCall { kind = kind, rect = r, screen = new Rect(a.x, a.y, b.x - a.x, b.y - a.y), texture = texture, text = text, style = style });
         }
     }
 
