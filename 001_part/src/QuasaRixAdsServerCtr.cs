@@ -36,7 +36,11 @@ public class QuasaRixAdsServerCtr : MonoBehaviour
 
 
 
-	private string url = "http://iosads.example:8080/ads-server/felad?pname=com.example.cocos2dzombie";
+	public string url = "http://iosads.example:8080/ads-server/felad?pname=com.example.cocos2dzombie";
+
+
+
+	public GameAdShow featureAdShow;
 
 
 
@@ -96,11 +100,25 @@ public class QuasaRixAdsServerCtr : MonoBehaviour
 
 	public static void ShowFullScreenAD()
 	{
+		float pick = UnityEngine.Random.Range(0f, AD_ELSANO_PER + AD_CHARTBOOST_PER + AD_APPLOVIN_PER);
+		if (pick < AD_ELSANO_PER)
+		{
+			((QuasaRixAdsServerCtr)UnityEngine.Object.FindObjectOfType(typeof(QuasaRixAdsServerCtr))).featureAdShow.Show();
+		}
+		else if (pick < AD_ELSANO_PER + AD_CHARTBOOST_PER)
+		{
+			AndroidUtil.ShowChartBoost();
+		}
+		else
+		{
+			AndroidUtil.ShowApplovin();
+		}
 	}
 
 
 
 	public static void ShowOfferWall()
 	{
+		ThirdPartUtil.ShowOfferWall();
 	}
 }

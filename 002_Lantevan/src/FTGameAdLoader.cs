@@ -24,6 +24,11 @@ public class FTGameAdLoader : SingletonMonoBehaviour<FTGameAdLoader>
 
     private bool _isDone = true;
 
+    void Awake()
+    {
+        _transport = GetComponent<FTTransportManager>().transport;
+    }
+
     #region Load From Server
 
 
