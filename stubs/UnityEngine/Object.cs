@@ -77,6 +77,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return _transform; } }
+        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeSelf; } set { SetActive(value); } }
