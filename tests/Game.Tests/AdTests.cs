@@ -271,7 +271,7 @@ public class AdTests
 	{
 		QuasaRixAdsServerCtr c = Make<QuasaRixAdsServerCtr>(s => { s.gameObject.AddComponent<UILabel>(); s.url = url; s.featureAdShow = show; });
 		int logs = Engine.Logs.Count;
-		Engine.RunUntil(() => c.GetComponent<UILabel>().text != null || Engine.Logs.Count > logs, 0.02f, 500);
+		Engine.RunUntil(() => c.GetComponent<UILabel>().text != null || Engine.Logs.Count > logs);
 		return c;
 	}
 
