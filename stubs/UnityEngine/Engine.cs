@@ -438,12 +438,14 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.done);
         }
 
+        /// <summary>Whatever was yielded, a coroutine resumes on a later frame than the one it yielded in.</summary>
         static bool IsReady(Coroutine co)
         {
+            if (Time.frameCount <= co.yieldedFrame) return false;
             if (co.waitingFor is WaitForSeconds) return Time.time >= co.resumeAt;
             if (co.waitingFor is WWW) return ((WWW)co.waitingFor).isDone;
             if (co.waitingFor is Coroutine) return ((Coroutine)co.waitingFor).done;
-            return Time.frameCount > co.yieldedFrame;
+            return true;
         }
 
         static void Resume(Coroutine co)
