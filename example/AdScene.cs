@@ -41,37 +41,36 @@ public static class AdScene
 			Console.WriteLine((src.isBannerBar ? "banner: " : "icon: ") + src.gameName + " " + Size(src.icon));
 		}
 
-		GameObject showGo = new GameObject("GameAdShow");
-		showGo.SetActive(false);
-		GameAdShow show = showGo.AddComponent<GameAdShow>();
-		show.closeNormal = Tex("close", 60, 60);
-		show.closePress = Tex("closePress", 60, 60);
-		show.downLoadNormal = Tex("download", 200, 70);
-		show.downLoadPress = Tex("downloadPress", 200, 70);
-		showGo.SetActive(true);
+		GameAdShow show = Make<GameAdShow>("GameAdShow", s =>
+		{
+			s.closeNormal = Tex("close", 60, 60);
+			s.closePress = Tex("closePress", 60, 60);
+			s.downLoadNormal = Tex("download", 200, 70);
+			s.downLoadPress = Tex("downloadPress", 200, 70);
+		});
+		GameObject showGo = show.gameObject;
 		Show("GameAdShow");
 		// The download button's centre: half way across, three quarters down plus half its height.
 		Tap(427, 395);
 		Console.WriteLine("after download: opened " + string.Join(", ", Application.OpenedURLs) + "; screen shown: " + showGo.activeSelf);
 
-		GameObject slideGo = new GameObject("SlideAd");
-		slideGo.SetActive(false);
-		FTSlideAd slide = slideGo.AddComponent<FTSlideAd>();
-		slide.background = Tex("slideBackground", 480, 150);
-		slide.downloadNormal = Tex("slideDownload", 100, 40);
-		slide.downloadPress = Tex("slideDownloadPress", 100, 40);
-		slideGo.SetActive(true);
+		FTSlideAd slide = Make<FTSlideAd>("SlideAd", s =>
+		{
+			s.background = Tex("slideBackground", 480, 150);
+			s.downloadNormal = Tex("slideDownload", 100, 40);
+			s.downloadPress = Tex("slideDownloadPress", 100, 40);
+		});
 		Show("FTSlideAd");
-		slideGo.SetActive(false);
+		slide.gameObject.SetActive(false);
 
-		GameObject exitGo = new GameObject("ExitDialog");
-		exitGo.SetActive(false);
-		FTExitDialogAdLandscape exit = exitGo.AddComponent<FTExitDialogAdLandscape>();
-		exit.background = Tex("exitBackground", 700, 400);
-		exit.itemBackground = Tex("itemBackground", 600, 140);
-		exit.button = Tex("itemDownload", 120, 40);
-		exit.okButton = Tex("ok", 120, 50);
-		exitGo.SetActive(true);
+		FTExitDialogAdLandscape exit = Make<FTExitDialogAdLandscape>("ExitDialog", d =>
+		{
+			d.background = Tex("exitBackground", 700, 400);
+			d.itemBackground = Tex("itemBackground", 600, 140);
+			d.button = Tex("itemDownload", 120, 40);
+			d.okButton = Tex("ok", 120, 50);
+		});
+		GameObject exitGo = exit.gameObject;
 		Console.WriteLine("exit dialog shown: " + exit.Show());
 		Show("FTExitDialogAdLandscape");
 		// No sits at (427 + 150, 240 + 190) in the 854x480 layout.
@@ -115,6 +114,17 @@ public static class AdScene
 		}
 		QuasaRixAdsServerCtr.ShowOfferWall();
 		Console.WriteLine("device asked: " + string.Join(", ", AndroidDevice.Device.Calls) + "; featured screen shown: " + showGo.activeSelf);
+	}
+
+	// Sets a component's fields before it wakes, as a scene loads it.
+	static T Make<T>(string name, Action<T> set) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		set(c);
+		go.SetActive(true);
+		return c;
 	}
 
 	static Texture2D Tex(string name, int width, int height)
