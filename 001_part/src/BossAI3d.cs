@@ -855,6 +855,7 @@ public class BossAI3d : MonoBehaviour {
 			if (((GameObject)soldiers[i]).GetComponent<SoldiersAI2d>().IsDied())
 			{
 				soldiers.Remove(soldiers[i]);
+				i--;
 			}
 		}
 		

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -82,13 +83,13 @@ public class QuasaRixAdsServerCtr : MonoBehaviour
 			// colon.
 			ADMOB_ID = array[2].Split(separator3, StringSplitOptions.RemoveEmptyEntries)[1];
 			// Line 4 holds two shares separated by ';', the first for TJ and the second for SP.
-			OFFERWALL_TJ_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0]);
-			OFFERWALL_SP_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1]);
+			OFFERWALL_TJ_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0], CultureInfo.InvariantCulture);
+			OFFERWALL_SP_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
 			DISCOUNT_STR = array[4];
 			// Line 6 holds three ';'-separated shares in the order Elsano, Chartboost, AppLovin.
-			AD_ELSANO_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0]);
-			AD_CHARTBOOST_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1]);
-			AD_APPLOVIN_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[2]);
+			AD_ELSANO_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0], CultureInfo.InvariantCulture);
+			AD_CHARTBOOST_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
+			AD_APPLOVIN_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[2], CultureInfo.InvariantCulture);
 		}
 		catch (IndexOutOfRangeException err)
 		{

@@ -288,10 +288,13 @@ public class SoldiersAI2d : MonoBehaviour {
     }
 
     /// <summary>
-    /// Reads targetDragon or targetLand, so that target must still be set when the event frame
-    /// fires. The arrow takes the target's Z so it travels in the target's lane.
+    /// Reads targetDragon or targetLand; when that target has gone before the event frame fires,
+    /// no arrow is shot. The arrow takes the target's Z so it travels in the target's lane.
     /// </summary>
     void ShootEventDelegate (tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum) {
+        if ((isAttackSky ? targetDragon : targetLand) == null) {
+            return;
+        }
         arrowPos = Vector3.zero;
         arrowDir.z = angle;
         musicManager.PlaySound(MusicManager.GAME_SOD_ARROW, 1f);
@@ -569,12 +572,13 @@ public class SoldiersAI2d : MonoBehaviour {
     void UpdateStateArrow () {
         if (life <= 0) {
             Die();
+            return;
         } else if (state == SoldiersState.IDLE || state == SoldiersState.WALK) {
             attackTimer += Time.deltaTime;   
         }
 
-        // skyTargetAI and landTargetAI are rewritten by IsSkyTargetDied and IsLandTargetDied on
-        // every candidate check.
+        // skyTargetAI is rewritten by IsSkyTargetDied for each live candidate, and landTargetAI by
+        // IsLandTargetDied on every candidate check.
         if (targetDragon != null && skyTargetAI.IsDied()) {
             targetDragon = null;
         }
@@ -748,8 +752,11 @@ public class SoldiersAI2d : MonoBehaviour {
     }
 
     bool IsSkyTargetDied (GameObject target) {
-        skyTargetAI = target.gameObject.GetComponent<EnemyAI2d>();
-        return skyTargetAI.IsDied();
+        EnemyAI2d temp = target.gameObject.GetComponent<EnemyAI2d>();
+        if (!temp.IsDied()) {
+            skyTargetAI = temp;
+        }
+        return temp.IsDied();
     }
 
     bool IsLandTargetDied (GameObject target) {

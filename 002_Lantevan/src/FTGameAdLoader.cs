@@ -183,9 +183,17 @@ public class FTGameAdLoader : SingletonMonoBehaviour<FTGameAdLoader>
 
                     // Only a successful download is written to disk, so a later run can read it
                     // back from the file cache.
-                    FileStream fs = new FileStream(GameAdCache.CACHE_ICON_ROOT + fileName, FileMode.Create);
-                    fs.Write(www.bytes, 0, www.bytes.Length);
-                    fs.Close();
+                    try
+                    {
+                        using (FileStream fs = new FileStream(GameAdCache.CACHE_ICON_ROOT + fileName, FileMode.Create))
+                        {
+                            fs.Write(www.bytes, 0, www.bytes.Length);
+                        }
+                    }
+                    catch (System.Exception e)
+                    {
+                        Debug.LogError(e.StackTrace);
+                    }
 
 
                 }
@@ -351,9 +359,10 @@ public class FTGameAdLoader : SingletonMonoBehaviour<FTGameAdLoader>
                                                                        ad.httpLink,
                                                                        ad.packageName);
 
-            FileStream fs = new FileStream(savePath, FileMode.Create);
-            fs.Write(www.bytes, 0, www.bytes.Length);
-            fs.Close();
+            using (FileStream fs = new FileStream(savePath, FileMode.Create))
+            {
+                fs.Write(www.bytes, 0, www.bytes.Length);
+            }
 
 
         }

@@ -165,6 +165,7 @@ public class GameAdShow : MonoBehaviour
             {
                 _displayAds = www.texture;
             }
+            www.Dispose();
         }
 
 

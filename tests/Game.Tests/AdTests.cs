@@ -2,6 +2,7 @@
 // settings text and the full-screen pick, against one ad server stand-in for the class.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AndroidDevice;
@@ -305,7 +306,10 @@ public class AdTests
 		QuasaRixAdsServerCtr.ShowFullScreenAD();
 		Assert.True(show.gameObject.activeSelf);
 		Assert.Empty(Device.Calls);
-		Settings(FileUrl("s\np\nadmob:x\n1;0\nd\n1;1;2"), show);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a comma decimal separator on the device
+		try { Settings(FileUrl("s\np\nadmob:x\n1;0\nd\n0.5;0.5;1"), show); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		for (int i = 0; i < 400; i++) QuasaRixAdsServerCtr.ShowFullScreenAD();
 		Assert.InRange(Device.Calls.Count(c => c == "showChartBoost"), 70, 130);
 		Assert.InRange(Device.Calls.Count(c => c == "showApplovin"), 160, 240);

@@ -345,6 +345,25 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
+    public void ArcherShootsNothingAtATargetLostMidShotAndStaysDeadWhileHoldingOne()
+    {
+        SoldiersAI2d s = Soldier(3, 0, 0, 0);
+        EnemyAI2d e = Enemy("Enemy", 0, 0.6f, 0, 0);
+        tk2dAnimatedSprite sp = s.GetComponent<tk2dAnimatedSprite>();
+        Assert.True(Engine.RunUntil(() => sp.anim.clips[sp.clipId].name == "AttackLand"));
+        e.transform.position = new Vector3(3, 0, 0);
+        Engine.Step(0.25f);   // it leaves the range in the frame that reaches the event
+        Engine.Run(0.3f);
+        Assert.Empty(Engine.Errors);
+        Assert.Null(Object.FindObjectOfType(typeof(ArrowMan_Arrow)));
+        Enemy("Enemy", 0, 0.6f, 0, 0);
+        Engine.Run(0.1f);
+        s.BeInjured(1000);
+        Assert.True(Engine.RunUntil(() => s == null, 0.02f, 200));
+        Assert.Equal(new[] { "SOD_DIE2" }, Played());
+    }
+
+    [Fact]
     public void ArcherShootsDragonsBelow80RightAbove100LeftAndNotStraightUp()
     {
         SoldiersAI2d right = Soldier(3, 0, 0, 0), left = Soldier(3, 0, 2, 0);
