@@ -51,7 +51,7 @@ public static class AdScene
 		GameObject showGo = show.gameObject;
 		Show("GameAdShow");
 		// The download button's centre: half way across, three quarters down plus half its height.
-		Tap(427, 395);
+		Engine.Tap(427, 395);
 		Console.WriteLine("after download: opened " + string.Join(", ", Application.OpenedURLs) + "; screen shown: " + showGo.activeSelf);
 
 		FTSlideAd slide = Make<FTSlideAd>("SlideAd", s =>
@@ -74,7 +74,7 @@ public static class AdScene
 		Console.WriteLine("exit dialog shown: " + exit.Show());
 		Show("FTExitDialogAdLandscape");
 		// No sits at (427 + 150, 240 + 190) in the 854x480 layout.
-		Tap(577, 430);
+		Engine.Tap(577, 430);
 		Console.WriteLine("after No: dialog shown " + exitGo.activeSelf + ", quit " + Application.QuitCount);
 
 		Screen.SetResolution(480, 854, true);
@@ -147,15 +147,5 @@ public static class AdScene
 		{
 			Console.WriteLine("  " + call + (call.texture != null ? " " + Size(call.texture) : ""));
 		}
-	}
-
-	// A tap at a point of the GUI layout (y down; the mouse takes y up), then a frame for hiding.
-	static void Tap(float x, float y)
-	{
-		Engine.SetMouse(x, Screen.height - y, true);
-		Engine.Step();
-		Engine.SetMouse(x, Screen.height - y, false);
-		Engine.Step();
-		Engine.Step();
 	}
 }

@@ -133,6 +133,16 @@ namespace UnityEngine
 
         public static void SetMouse(float x, float y, bool pressed) { Input.Set(new Vector3(x, y, 0), pressed); }
 
+        /// <summary>A tap at a point of the GUI layout (y down; the mouse takes y up), then a frame for hiding.</summary>
+        public static void Tap(float x, float y)
+        {
+            SetMouse(x, Screen.height - y, true);
+            Step();
+            SetMouse(x, Screen.height - y, false);
+            Step();
+            Step();
+        }
+
         public static GameObject NewPrefab(string name, Transform parent = null)
         {
             GameObject go = new GameObject(name, false);

@@ -82,16 +82,6 @@ public class AdTests
 		return new BannerAdSource(new Texture2D(w, h), "market://" + game, "http://" + game, "pkg." + game, game + " desc", game, bar);
 	}
 
-	// A tap at a point of the GUI layout (y down; the mouse takes y up), then a frame for hiding.
-	static void Tap(float x, float y)
-	{
-		Engine.SetMouse(x, Screen.height - y, true);
-		Engine.Step();
-		Engine.SetMouse(x, Screen.height - y, false);
-		Engine.Step();
-		Engine.Step();
-	}
-
 	static string Draws()
 	{
 		return string.Join(",", Engine.Drawn.Select(d => d.texture != null ? d.texture.width + "x" + d.texture.height : d.text));
@@ -148,7 +138,7 @@ public class AdTests
 		GameAdShow show = Show();
 		Engine.Step();
 		Assert.Equal("854x480,60x60,200x70", Draws());
-		Tap(730, 30);
+		Engine.Tap(730, 30);
 		Assert.False(show.gameObject.activeSelf);
 		UnityEngine.Object.Destroy(show.gameObject);
 		Engine.Step();
@@ -162,7 +152,7 @@ public class AdTests
 		Counts(Zombie, 0);
 		GameAdShow show = Show();
 		Engine.Step();
-		Tap(427, 395);
+		Engine.Tap(427, 395);
 		Assert.Equal(new[] { "market://zombie" }, Application.OpenedURLs);
 		Assert.False(show.gameObject.activeSelf);
 		UnityEngine.Object.Destroy(show.gameObject);
@@ -197,12 +187,12 @@ public class AdTests
 		Assert.True(d.Show());
 		Engine.Step();
 		Assert.Equal("700x400,Are you sure to QUIT?,600x140,120x40,Download,96x96,sky,sky desc,600x140,380x76,,Yes,No,", Draws());
-		Tap(527, 215);
-		Tap(427, 320);
+		Engine.Tap(527, 215);
+		Engine.Tap(427, 320);
 		Assert.Equal(new[] { "market://sky", "market://fish" }, Application.OpenedURLs);
-		Tap(277, 430);
+		Engine.Tap(277, 430);
 		Assert.Equal(1, Application.QuitCount);
-		Tap(577, 430);
+		Engine.Tap(577, 430);
 		Assert.False(d.gameObject.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
@@ -237,10 +227,10 @@ public class AdTests
 		slide.Show();
 		Engine.Step();
 		Assert.Equal("480x150,96x96,sky,sky desc,100x40", Draws());
-		Tap(420, 85);
+		Engine.Tap(420, 85);
 		FTBannerAdSource.instance.icons[0] = Ad("fish", true, 380, 76);
 		slide.Show();
-		Tap(190, 38);
+		Engine.Tap(190, 38);
 		Assert.Equal(new[] { "market://sky", "market://fish" }, Application.OpenedURLs);
 		slide.Hide();
 		Engine.Step();
@@ -260,10 +250,10 @@ public class AdTests
 		});
 		Engine.Step();
 		Assert.Equal("480x420,130x60,440x230,160x60,160x60", Draws());
-		Tap(95, 380);
+		Engine.Tap(95, 380);
 		Assert.False(n.gameObject.activeSelf);
 		n.Show();
-		Tap(380, 375);
+		Engine.Tap(380, 375);
 		Assert.False(n.gameObject.activeSelf);
 		Assert.Equal(new[] { "setUserEnableResult false", "setUserEnableResult true" }, Device.Calls);
 	}
