@@ -51,18 +51,18 @@ public class FrameCounter : MonoBehaviour
 		{
 			// Average rate over the interval, e.g. 25 frames summing 1250 gives 50 FPS and 20 ms
 			// per frame.
-			float num = accum / frames;
-			float num2 = 1000f / num;
-			text = "TPF: " + num2.ToString("f2") + "ms\n";
-			text = text + "FPS: " + num.ToString("f2");
+			float fps = accum / frames;
+			float msPerFrame = 1000f / fps;
+			text = "TPF: " + msPerFrame.ToString("f2") + "ms\n";
+			text = text + "FPS: " + fps.ToString("f2");
 			timeLeft = updateInterval;
 			accum = 0f;
 			frames = 0;
-			if (num >= 30f)
+			if (fps >= 30f)
 			{
 				style.normal.textColor = Color.green;
 			}
-			else if (num >= 10f)
+			else if (fps >= 10f)
 			{
 				style.normal.textColor = Color.yellow;
 			}

@@ -9,6 +9,6 @@ public class MeshRotater : MonoBehaviour
 	private void Update()
 	{
 		// One full turn per second around world Z, independent of frame rate.
-		base.transform.Rotate(new Vector3(0f, 0f, 360f * Time.deltaTime), Space.World);
+		transform.Rotate(new Vector3(0f, 0f, 360f * Time.deltaTime), Space.World);
 	}
 }
