@@ -45,21 +45,21 @@ public class QuasaRixAdsServerCtr : MonoBehaviour
 
 
 
-	private char[] separator1 = new char[1]
+	private char[] lineSeparator = new char[1]
 	{
 		'\n'
 	};
 
 
 
-	private char[] separator2 = new char[1]
+	private char[] shareSeparator = new char[1]
 	{
 		';'
 	};
 
 
 
-	private char[] separator3 = new char[1]
+	private char[] keyValueSeparator = new char[1]
 	{
 		':'
 	};
@@ -76,20 +76,21 @@ public class QuasaRixAdsServerCtr : MonoBehaviour
 		}
 		// The raw response is shown in the label before any parsing, so it appears even if parsing
 		// later fails.
-		string[] array = (base.GetComponent<UILabel>().text = www.text).Split(separator1, StringSplitOptions.RemoveEmptyEntries);
+		GetComponent<UILabel>().text = www.text;
+		string[] lines = www.text.Split(lineSeparator, StringSplitOptions.RemoveEmptyEntries);
 		try
 		{
 			// Line 3 of the response must read "key:value"; the id is the part after the first
 			// colon.
-			ADMOB_ID = array[2].Split(separator3, StringSplitOptions.RemoveEmptyEntries)[1];
+			ADMOB_ID = lines[2].Split(keyValueSeparator, StringSplitOptions.RemoveEmptyEntries)[1];
 			// Line 4 holds two shares separated by ';', the first for TJ and the second for SP.
-			OFFERWALL_TJ_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0], CultureInfo.InvariantCulture);
-			OFFERWALL_SP_PER = float.Parse(array[3].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
-			DISCOUNT_STR = array[4];
+			OFFERWALL_TJ_PER = float.Parse(lines[3].Split(shareSeparator, StringSplitOptions.RemoveEmptyEntries)[0], CultureInfo.InvariantCulture);
+			OFFERWALL_SP_PER = float.Parse(lines[3].Split(shareSeparator, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
+			DISCOUNT_STR = lines[4];
 			// Line 6 holds three ';'-separated shares in the order Elsano, Chartboost, AppLovin.
-			AD_ELSANO_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[0], CultureInfo.InvariantCulture);
-			AD_CHARTBOOST_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
-			AD_APPLOVIN_PER = float.Parse(array[5].Split(separator2, StringSplitOptions.RemoveEmptyEntries)[2], CultureInfo.InvariantCulture);
+			AD_ELSANO_PER = float.Parse(lines[5].Split(shareSeparator, StringSplitOptions.RemoveEmptyEntries)[0], CultureInfo.InvariantCulture);
+			AD_CHARTBOOST_PER = float.Parse(lines[5].Split(shareSeparator, StringSplitOptions.RemoveEmptyEntries)[1], CultureInfo.InvariantCulture);
+			AD_APPLOVIN_PER = float.Parse(lines[5].Split(shareSeparator, StringSplitOptions.RemoveEmptyEntries)[2], CultureInfo.InvariantCulture);
 		}
 		catch (IndexOutOfRangeException err)
 		{
