@@ -117,7 +117,7 @@ public class BossAI3d : MonoBehaviour {
 	private int count = 0;
 	private bool isOnceEnd = true;
 	private bool isNewWave = true;
-	private int num = 4;
+	private int fireRainNum = 4;
 	
 	private SoldiersAI2d targetSoldiersAI;
 	private ArrayList soldiers = new ArrayList();
@@ -597,7 +597,7 @@ public class BossAI3d : MonoBehaviour {
 		dizzyDuring = 3f;
 		state = State.DIZZY;
 		
-		Vector3 bossPosition = new Vector3(boss.transform.position.x, boss.transform.position.y, boss.transform.position.z);
+		Vector3 bossPosition = boss.transform.position;
 		// Pushback is skipped when it would pass 1.75. At x = 1.5 the target 1.85 is too far, so
 		// the boss stays put and no smoke is emitted.
 		if (bossPosition.x + 0.35f <= 1.75f)
@@ -792,8 +792,8 @@ public class BossAI3d : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each cycle spawns num fire rain objects, one per frame. Release then blocks new spawns for
-	/// 1.2 seconds, and this repeats until isRainStart is cleared.
+	/// Each cycle spawns fireRainNum fire rain objects, one per frame. Release then blocks new spawns
+	/// for 1.2 seconds, and this repeats until isRainStart is cleared.
 	/// </summary>
 	private void FireRainUpdate()
 	{
@@ -809,7 +809,7 @@ public class BossAI3d : MonoBehaviour {
 		
 		if (!isOnceEnd && isNewWave)
 		{
-			if (count != num)
+			if (count != fireRainNum)
 			{
 				 count++;
 				 Instantiate(fireRainPrefab);
@@ -953,7 +953,7 @@ public class BossAI3d : MonoBehaviour {
 			{	
 				// The game is paused before the end animation loads on top of the current scene.
 				Time.timeScale = 0;
-				AsyncOperation async = Application.LoadLevelAdditiveAsync("EndAnimUI");
+				Application.LoadLevelAdditiveAsync("EndAnimUI");
 			}
 			
 			// The castle life ratio, e.g. 30 of 120 gives 0.25. The 1.0f keeps the division
@@ -969,6 +969,6 @@ public class BossAI3d : MonoBehaviour {
 		yield return new WaitForSeconds(1.0f);
 		
 		Time.timeScale = 0;
-		AsyncOperation async = Application.LoadLevelAsync("GameOverUI");
+		Application.LoadLevelAsync("GameOverUI");
 	}
 }

@@ -56,7 +56,7 @@ public class SoldiersAI2d : MonoBehaviour {
     
     
     
-    #region //Arrow Man Special307
+    #region //Arrow Man Special
     private GameObject targetDragon;
     private GameObject targetLand;
     private bool isAttackSky;
@@ -71,7 +71,7 @@ public class SoldiersAI2d : MonoBehaviour {
     /// </summary>
     private static float AttackAngle = 80f;
     private static float TurnAngle = 100f;
-    private bool isA = true;
+    private bool canReleaseComrade = true;
     private bool isTurnEnd = true;
     private static int Dir_Right = 0;
     private static int Dir_Left = 1;
@@ -188,8 +188,8 @@ public class SoldiersAI2d : MonoBehaviour {
                     // same type.
                     if ((other.gameObject.transform.position.z == this.transform.position.z)
                             && (other.gameObject.transform.position.x > this.gameObject.transform.position.x)) {
-                        SoldiersAI2d temp = other.gameObject.GetComponent<SoldiersAI2d>();
-                        if (!temp.IsDied() && temp.type == type) {
+                        SoldiersAI2d comrade = other.gameObject.GetComponent<SoldiersAI2d>();
+                        if (!comrade.IsDied() && comrade.type == type) {
                             arrowManAI.state = SoldiersState.IDLE;
                             arrowManAI.isArrived = true;
 
@@ -213,19 +213,19 @@ public class SoldiersAI2d : MonoBehaviour {
         if (type == SoldiersType.GONGJIAN_BODY) {
             // This check runs even after death, and OnTriggerStay has no DIED guard for that
             // reason. A dead unit releases one same-type, same-lane comrade queued behind it, as
-            // long as that comrade was not stopped by a stop line. isA makes the release happen
-            // only once.
-            if (IsDied() && isA && other.gameObject.CompareTag(TAG_SOLDIERS)) {
+            // long as that comrade was not stopped by a stop line. canReleaseComrade makes the
+            // release happen only once.
+            if (IsDied() && canReleaseComrade && other.gameObject.CompareTag(TAG_SOLDIERS)) {
                 if (other.gameObject.transform.position.z == this.transform.position.z) {
-                    SoldiersAI2d temp = other.gameObject.GetComponent<SoldiersAI2d>();
-                    if (temp.type == type && !temp.isCollideWithLine
-                            && temp.transform.position.x < this.gameObject.transform.position.x) {
-                        temp.arrowManAI.isArrived = false;
-                        if (temp.arrowManAI.state == SoldiersState.IDLE) {
-                            temp.arrowManAI.state = SoldiersState.WALK;
+                    SoldiersAI2d comrade = other.gameObject.GetComponent<SoldiersAI2d>();
+                    if (comrade.type == type && !comrade.isCollideWithLine
+                            && comrade.transform.position.x < this.gameObject.transform.position.x) {
+                        comrade.arrowManAI.isArrived = false;
+                        if (comrade.arrowManAI.state == SoldiersState.IDLE) {
+                            comrade.arrowManAI.state = SoldiersState.WALK;
                         }
-                        temp.isArrived = false;
-                        isA = false;
+                        comrade.isArrived = false;
+                        canReleaseComrade = false;
                     }
                 }
             }
@@ -515,8 +515,8 @@ public class SoldiersAI2d : MonoBehaviour {
             } else if (other.gameObject.CompareTag(TAG_SOLDIERS)) {
                 if (other.gameObject.transform.position.z == this.transform.position.z
                         && other.gameObject.transform.position.x > this.gameObject.transform.position.x) {
-                    SoldiersAI2d temp = other.gameObject.GetComponent<SoldiersAI2d>();
-                    if (!temp.IsDied() && temp.type == type) {
+                    SoldiersAI2d comrade = other.gameObject.GetComponent<SoldiersAI2d>();
+                    if (!comrade.IsDied() && comrade.type == type) {
                         state = SoldiersState.IDLE;
                         isArrived = true;
                     }
@@ -532,16 +532,16 @@ public class SoldiersAI2d : MonoBehaviour {
 
         // Same release rule for melee units: a dead unit lets one queued same-type comrade behind
         // it walk on.
-        if (state == SoldiersState.DIED && isA && other.gameObject.CompareTag(TAG_SOLDIERS)) {
+        if (state == SoldiersState.DIED && canReleaseComrade && other.gameObject.CompareTag(TAG_SOLDIERS)) {
             if (other.gameObject.transform.position.z == this.transform.position.z) {
-                SoldiersAI2d temp = other.gameObject.GetComponent<SoldiersAI2d>();
-                if (temp.type == type && !temp.isCollideWithLine
-                        && temp.transform.position.x < this.gameObject.transform.position.x) {
-                    temp.isArrived = false;
-                    if (temp.state == SoldiersState.IDLE) {
-                        temp.state = SoldiersState.WALK;
+                SoldiersAI2d comrade = other.gameObject.GetComponent<SoldiersAI2d>();
+                if (comrade.type == type && !comrade.isCollideWithLine
+                        && comrade.transform.position.x < this.gameObject.transform.position.x) {
+                    comrade.isArrived = false;
+                    if (comrade.state == SoldiersState.IDLE) {
+                        comrade.state = SoldiersState.WALK;
                     }
-                    isA = false;
+                    canReleaseComrade = false;
                 }
             }
         }
@@ -664,7 +664,7 @@ public class SoldiersAI2d : MonoBehaviour {
     /// <summary>
     /// Mirrors horizontally by negating scale.x, and resets Y and Z to 1.
     /// </summary>
-    void FlipY () {
+    void FlipX () {
         anim.scale = new Vector3 (-anim.scale.x, 1, 1);
     }
     
@@ -678,13 +678,13 @@ public class SoldiersAI2d : MonoBehaviour {
         if (turnDir == Dir_Left) {
             dir = Dir_Left;
             if (anim.scale.x == -1) {
-                FlipY();
+                FlipX();
             }
             anim.Play("TurnLeft");
         } else {
             dir = Dir_Right;
             if (anim.scale.x == 1) {
-                FlipY();
+                FlipX();
             }
             anim.Play("TurnLeft");
         }
@@ -703,12 +703,12 @@ public class SoldiersAI2d : MonoBehaviour {
                     if (isAttackSky) {
                         if (dir == Dir_Left) {
                             if (anim.scale.x == 1) {
-                                FlipY();
+                                FlipX();
                             }
                             anim.Play("AttackSkyRight");
                         } else {
                             if (anim.scale.x == -1) {
-                                FlipY();
+                                FlipX();
                             }
                             anim.Play("AttackSkyRight");
                         }
@@ -717,7 +717,7 @@ public class SoldiersAI2d : MonoBehaviour {
                             return;
                         }
                         if (anim.scale.x == -1) {
-                            FlipY();
+                            FlipX();
                         }
                         anim.Play("AttackLand");
                     }
@@ -729,10 +729,10 @@ public class SoldiersAI2d : MonoBehaviour {
                 } else if (anim.anim.clips[anim.clipId].name != "idle" && anim.anim.clips[anim.clipId].name != "walk") {
                     if (dir == Dir_Left) {
                         if (anim.scale.x == 1) {
-                            FlipY();
+                            FlipX();
                         }
                     } else if (anim.scale.x == -1) {
-                        FlipY();
+                        FlipX();
                     }
                     anim.Play("idle");
                     anim.animationCompleteDelegate = null;
@@ -752,11 +752,11 @@ public class SoldiersAI2d : MonoBehaviour {
     }
 
     bool IsSkyTargetDied (GameObject target) {
-        EnemyAI2d temp = target.gameObject.GetComponent<EnemyAI2d>();
-        if (!temp.IsDied()) {
-            skyTargetAI = temp;
+        EnemyAI2d enemyAI = target.gameObject.GetComponent<EnemyAI2d>();
+        if (!enemyAI.IsDied()) {
+            skyTargetAI = enemyAI;
         }
-        return temp.IsDied();
+        return enemyAI.IsDied();
     }
 
     bool IsLandTargetDied (GameObject target) {
@@ -768,10 +768,10 @@ public class SoldiersAI2d : MonoBehaviour {
         if (state == SoldiersState.IDLE && anim.anim.clips[anim.clipId].name != "idle") {
             if (dir == Dir_Left) {
                 if (anim.scale.x == 1) {
-                    FlipY();
+                    FlipX();
                 }
             } else if (anim.scale.x == -1) {
-                FlipY();
+                FlipX();
             }
             anim.Play("idle");
             anim.animationCompleteDelegate = null;
@@ -781,10 +781,10 @@ public class SoldiersAI2d : MonoBehaviour {
                         || ((targetDragon != null) && targetLand == null && !isAttackSky))) {
             if (dir == Dir_Left) {
                 if (anim.scale.x == 1) {
-                    FlipY();
+                    FlipX();
                 }
             } else if (anim.scale.x == -1) {
-                FlipY();
+                FlipX();
             }
             anim.Play("walk");
             anim.animationCompleteDelegate = null;
