@@ -155,8 +155,7 @@ public static class AndroidUtil
     {
         using (AndroidJavaClass info = new AndroidJavaClass("com.lantevan.unityandroid.systeminfo.SystemInfo"))
         {
-            bool isInstalled = info.CallStatic<bool>("isInstalled", packageName);
-            return isInstalled;
+            return info.CallStatic<bool>("isInstalled", packageName);
         }
     }
 }

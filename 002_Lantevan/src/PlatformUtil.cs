@@ -61,11 +61,8 @@ public static class PlatformUtil
         }
     }
 
-    /// <summary>
-    /// The argument is a package name and is passed straight to the native check.
-    /// </summary>
-    public static bool isInstalled(string url)
+    public static bool isInstalled(string packageName)
     {
-        return AndroidUtil.IsInstalled(url);
+        return AndroidUtil.IsInstalled(packageName);
     }
 }
