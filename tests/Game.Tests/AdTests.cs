@@ -87,7 +87,7 @@ public class AdTests
 		return string.Join(",", Engine.Drawn.Select(d => d.texture != null ? d.texture.width + "x" + d.texture.height : d.text));
 	}
 
-	[Fact] // job 6: the list is fetched; the first new game is featured (landscape image) and two ads are loaded and cached
+	[Fact] // the list is fetched; the first new game is featured (landscape image) and two ads are loaded and cached
 	public void LoadFeaturesTheFirstGameAndLoadsTwoAds()
 	{
 		Load();
@@ -131,7 +131,7 @@ public class AdTests
 		Assert.Contains("Error: can't get adInfo from server", Engine.Logs);
 	}
 
-	[Fact] // job 7: the featured screen draws the loaded ad, counts a show, and closes
+	[Fact] // the featured screen draws the loaded ad, counts a show, and closes
 	public void FeaturedScreenShowsCountsAndCloses()
 	{
 		Load();
@@ -174,7 +174,7 @@ public class AdTests
 		Assert.Contains("Log: no ads in disk cache", Engine.Logs);
 	}
 
-	[Fact] // job 9: the landscape exit dialog lists two ads; their buttons open the market, Yes quits, No hides
+	[Fact] // the landscape exit dialog lists two ads; their buttons open the market, Yes quits, No hides
 	public void LandscapeExitDialogButtons()
 	{
 		FTExitDialogAdLandscape d = new GameObject("exit").AddComponent<FTExitDialogAdLandscape>();
@@ -216,7 +216,7 @@ public class AdTests
 		Assert.Equal(new Rect(50, 462, 380, 76), Engine.Drawn[8].screen);
 	}
 
-	[Fact] // job 10: the slide ad draws a text ad or a banner; each opens the market
+	[Fact] // the slide ad draws a text ad or a banner; each opens the market
 	public void SlideAdTextAndBanner()
 	{
 		FTSlideAd slide = Make<FTSlideAd>(s => { s.background = new Texture2D(480, 150); s.downloadNormal = new Texture2D(100, 40); s.downloadPress = new Texture2D(100, 40); });
@@ -237,7 +237,7 @@ public class AdTests
 		Assert.Empty(Engine.Drawn);
 	}
 
-	[Fact] // job 11: the notification dialog passes No or Accept to the device and hides
+	[Fact] // the notification dialog passes No or Accept to the device and hides
 	public void NotificationDialogAnswers()
 	{
 		FTNotificationEnable n = Make<FTNotificationEnable>(d =>
@@ -273,7 +273,7 @@ public class AdTests
 		return "file://" + path;
 	}
 
-	[Fact] // job 12: the settings text is shown in the label and parsed; a short or failed answer is only logged
+	[Fact] // the settings text is shown in the label and parsed; a short or failed answer is only logged
 	public void SettingsParseAndShortAnswer()
 	{
 		QuasaRixAdsServerCtr c = Settings(Srv.BaseUrl + "settings.txt");
@@ -286,7 +286,7 @@ public class AdTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Fact] // job 13: the full-screen ad is picked by the three shares
+	[Fact] // the full-screen ad is picked by the three shares
 	public void FullScreenAdPickedByShares()
 	{
 		GameAdShow show = Show();
@@ -306,7 +306,7 @@ public class AdTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Fact] // job 14
+	[Fact]
 	public void OfferWallAsksTheDevice()
 	{
 		QuasaRixAdsServerCtr.ShowOfferWall();

@@ -14,7 +14,7 @@ public class AndroidTests
 		return new com.lantevan.pay.PayItem { title = "Gems", desc = "100 gems", pid = "gems100", count = 100, price = 0.99f, index = 2 };
 	}
 
-	[Fact] // job 16: buying asks the device's activity with every field, and nothing is paid
+	[Fact] // buying asks the device's activity with every field, and nothing is paid
 	public void PayReachesTheActivityAndBuysNothing()
 	{
 		Assert.Equal(19, AndroidUtil.OsVersion);
@@ -49,7 +49,7 @@ public class AndroidTests
 		Assert.Equal(0, DataCache.getVirtualCash());
 	}
 
-	[Fact] // job 17: ads, analytics and the notification answer reach the device with their values
+	[Fact] // ads, analytics and the notification answer reach the device with their values
 	public void AdsAnalyticsAndNotificationReachTheDevice()
 	{
 		ThirdPartUtil.SetAdMobPosition(10, 20);
@@ -74,7 +74,7 @@ public class AndroidTests
 		void OnAdClosed() { got.Add("OnAdClosed"); }
 	}
 
-	[Fact] // job 18: a message from the native side calls the method it names on the receiver's object
+	[Fact] // a message from the native side calls the method it names on the receiver's object
 	public void MessageReceiverCallsTheNamedMethod()
 	{
 		GameObject go = new GameObject("receiver");

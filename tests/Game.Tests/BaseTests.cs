@@ -4,7 +4,7 @@ using Lantevan.Base;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4, 5, 15 and 19: the frame counter, the mesh rotater, CustomGUITexture and the Lantevan.Base helpers.
+// The frame counter, the mesh rotater, CustomGUITexture and the Lantevan.Base helpers.
 public class BaseTests
 {
     public BaseTests() { Engine.Reset(); }

@@ -5,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Jobs 1-3: the boss, the melee soldiers and the archers, in a scene joined as the battle scene joins them.
+// The boss, the melee soldiers and the archers, in a scene joined as the battle scene joins them.
 public class BattleTests : IDisposable
 {
     static readonly string[] Sounds = "ROAR ATK MAGIC DIE FIRE_EXP MAGIC_TAIL SOD_ATK1 SOD_ATK2 ARROW SOD_DIE1 SOD_DIE2 SOD_DIE3 SOD_DIE4".Split(' ');
