@@ -64,9 +64,9 @@ public static class AndroidUtil
 
     public static void SetDebug(bool isDebugMode)
     {
-        using (AndroidJavaClass sc = new AndroidJavaClass("com.lantevan.unityandroid.debug.Debug"))
+        using (AndroidJavaClass debugClass = new AndroidJavaClass("com.lantevan.unityandroid.debug.Debug"))
         {
-            sc.SetStatic<bool>("debugMode", isDebugMode);
+            debugClass.SetStatic<bool>("debugMode", isDebugMode);
         }
     }
 
@@ -110,9 +110,9 @@ public static class AndroidUtil
 
     private static void CallFunctionInActivity(string functionName)
     {
-        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        using (AndroidJavaClass activityClass = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
         {
-            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject activity = activityClass.GetStatic<AndroidJavaObject>("currentActivity"))
             {
                 activity.Call(functionName);
             }
@@ -124,9 +124,9 @@ public static class AndroidUtil
     /// </summary>
     private static T CallFunctionInActivity<T>(string functionName, params object[] args)
     {
-        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        using (AndroidJavaClass activityClass = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
         {
-            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject activity = activityClass.GetStatic<AndroidJavaObject>("currentActivity"))
             {
                 return activity.Call<T>(functionName, args);
             }
@@ -145,9 +145,9 @@ public static class AndroidUtil
 
     public static void SetNotificationEnable(bool isEnable)
     {
-        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.pushads.PushAdUtil"))
+        using (AndroidJavaClass pushAdUtil = new AndroidJavaClass("com.lantevan.unityandroid.pushads.PushAdUtil"))
         {
-            ff.CallStatic("setUserEnableResult", isEnable);
+            pushAdUtil.CallStatic("setUserEnableResult", isEnable);
         }
     }
 

@@ -24,11 +24,11 @@ public static class PlatformUtil
             }
         }
 
-        using (AndroidJavaClass local = new AndroidJavaClass("java.util.Locale"))
+        using (AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale"))
         {
-            using (AndroidJavaObject localobject = local.CallStatic<AndroidJavaObject>("getDefault"))
+            using (AndroidJavaObject locale = localeClass.CallStatic<AndroidJavaObject>("getDefault"))
             {
-                _country = localobject.Call<string>("getCountry");
+                _country = locale.Call<string>("getCountry");
                 if (_country == null)
                 {
                     _country = string.Empty;

@@ -7,17 +7,17 @@ public class ThirdPartUtil
 {
     public static void SetDebug(bool debug)
     {
-        using (AndroidJavaClass sc = new AndroidJavaClass("com.lantevan.felad.FelDebug"))
+        using (AndroidJavaClass debugClass = new AndroidJavaClass("com.lantevan.felad.FelDebug"))
         {
-            sc.SetStatic<bool>("DEBUG", debug);
+            debugClass.SetStatic<bool>("DEBUG", debug);
         }
     }
 
     public static void ShowOfferWall()
     {
-        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        using (AndroidJavaClass activityClass = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
         {
-            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject activity = activityClass.GetStatic<AndroidJavaObject>("currentActivity"))
             {
                 activity.Call("showOfferWall");
             }
@@ -26,9 +26,9 @@ public class ThirdPartUtil
 
     public static void ShowAdMob()
     {
-        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        using (AndroidJavaClass activityClass = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
         {
-            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject activity = activityClass.GetStatic<AndroidJavaObject>("currentActivity"))
             {
                 activity.Call("showAdmob");
             }
@@ -40,9 +40,9 @@ public class ThirdPartUtil
     /// </summary>
     public static void SetAdMobPosition(int x, int y)
     {
-        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        using (AndroidJavaClass activityClass = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
         {
-            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject activity = activityClass.GetStatic<AndroidJavaObject>("currentActivity"))
             {
                 activity.Call("setAdmobPos", x, y);
             }
@@ -51,9 +51,9 @@ public class ThirdPartUtil
 
     public static void HideAdMob()
     {
-        using (AndroidJavaClass ff = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
+        using (AndroidJavaClass activityClass = new AndroidJavaClass("com.lantevan.unityandroid.UnityAndroidActivity"))
         {
-            using (AndroidJavaObject activity = ff.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject activity = activityClass.GetStatic<AndroidJavaObject>("currentActivity"))
             {
                 activity.Call("hideAdmob");
             }
